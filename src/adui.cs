@@ -1,0 +1,45 @@
+using System;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using ZwSoft.ZwCAD.EditorInput;
+using ZwSoft.ZwCAD.ApplicationServices;
+using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.Runtime;
+using ZwSoft.ZwCAD.Geometry;
+
+public partial class AdUiPaletteSetEx 
+{   
+    /// <summary>
+    /// Passes the palette set's current DockEnabled value, so callers need not supply it.
+    /// </summary>
+    public static void RestoreControlBar(ZwSoft.ZwCAD.Windows.PaletteSet ps)
+    {
+        RestoreControlBar(ps,ps.DockEnabled);
+    }
+ }
+
+/// <summary>
+/// Construction swaps in a new floating frame class. Dispose puts back the previous one, so wrap
+/// use in a using block to undo the swap even on exceptions.
+/// </summary>
+public class AdUiFloatingFrameClassRestore : IDisposable
+{
+    private unsafe CRuntimeClass* m_pCurrentFloatingFrameClass;
+    public unsafe AdUiFloatingFrameClassRestore() {
+        this.m_pCurrentFloatingFrameClass = NativeMethods.ZdUiSetFloatingFrameClass(NativeMethods.nt());
+    }
+
+    private unsafe void RestorePreviousFrameClass() {
+        NativeMethods.ZdUiSetFloatingFrameClass(this.m_pCurrentFloatingFrameClass);
+    }
+    protected virtual void Dispose(bool disposing) {
+        // Restoring happens only through Dispose(); Dispose(false) does nothing.
+        if (disposing) {
+            this.RestorePreviousFrameClass();
+        }
+    }
+    public void Dispose(){
+        this.Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+}
