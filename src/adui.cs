@@ -1,11 +1,8 @@
 using System;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Runtime;
-using ZwSoft.ZwCAD.Geometry;
 
 public partial class AdUiPaletteSetEx 
 {   
@@ -15,6 +12,16 @@ public partial class AdUiPaletteSetEx
     public static void RestoreControlBar(ZwSoft.ZwCAD.Windows.PaletteSet ps)
     {
         RestoreControlBar(ps,ps.DockEnabled);
+    }
+
+    /// <summary>
+    /// Shows the palette set again; with docking off it comes back floating.
+    /// </summary>
+    public static void RestoreControlBar(ZwSoft.ZwCAD.Windows.PaletteSet ps, bool dockEnabled)
+    {
+        if (!dockEnabled)
+            ps.Docked = false;
+        ps.Visible = true;
     }
  }
 

@@ -35,6 +35,16 @@ namespace ZwSoft.ZwApp
                 throw new ReturnTypeException(rt);
             return str;
         }
+
+        public static ReturnType AngToF(string str, int unit, ref double v)
+        {
+            return (ReturnType)NativeMethods.zcedAngToF(str, unit, out v);
+        }
+
+        public static ReturnType AngToS(double v, int unit, int prec, out string str)
+        {
+            return (ReturnType)NativeMethods.zcedAngToS(v, unit, prec, out str);
+        }
     }
 
     /// <summary>
@@ -127,6 +137,24 @@ namespace ZwSoft.ZwApp
             if (rt != ReturnType.Norm)
                 throw new ReturnTypeException(rt);
             return env;
+        }
+
+        public unsafe static ReturnType Invoke(ZwSoft.ZwCAD.DatabaseServices.ResultBuffer args, out ZwSoft.ZwCAD.DatabaseServices.ResultBuffer result)
+        {
+            resbuf* pResult = null;
+            ReturnType rt = (ReturnType)NativeMethods.zcedInvoke((resbuf*)args.UnmanagedObject.ToPointer(), &pResult);
+            result = pResult == null ? null : new ZwSoft.ZwCAD.DatabaseServices.ResultBuffer((IntPtr)pResult);
+            return rt;
+        }
+
+        public static ReturnType FindFile(string fileName, ref string foundFilePath)
+        {
+            return (ReturnType)NativeMethods.zcedFindFile(fileName, out foundFilePath);
+        }
+
+        public static ReturnType GetEnv(string sym, out string env)
+        {
+            return (ReturnType)NativeMethods.zcedGetEnv(sym, out env);
         }
     }
 }
