@@ -105,7 +105,7 @@ namespace ZwSoft.ZwApp
         /// </summary>
         public unsafe static ReturnType Cmd(ZwSoft.ZwCAD.DatabaseServices.ResultBuffer rb)
         {
-            return ((ReturnType)NativeMethods.zcedCmd((resbuf*)((DisposableWrapper)rb).UnmanagedObject.ToPointer()));
+            return ((ReturnType)NativeMethods.zcedCmd((resbuf*)rb.UnmanagedObject.ToPointer()));
         }
 
         public static ZwSoft.ZwCAD.DatabaseServices.ResultBuffer Invoke(ZwSoft.ZwCAD.DatabaseServices.ResultBuffer args)
