@@ -31,13 +31,13 @@ public partial class AdUiPaletteSetEx
 /// </summary>
 public class AdUiFloatingFrameClassRestore : IDisposable
 {
-    private unsafe CRuntimeClass* m_pCurrentFloatingFrameClass;
+    private unsafe CRuntimeClass* m_pPreviousFloatingFrameClass;
     public unsafe AdUiFloatingFrameClassRestore() {
-        this.m_pCurrentFloatingFrameClass = NativeMethods.ZdUiSetFloatingFrameClass(NativeMethods.nt());
+        this.m_pPreviousFloatingFrameClass = NativeMethods.ZdUiSetFloatingFrameClass(NativeMethods.nt());
     }
 
     private unsafe void RestorePreviousFrameClass() {
-        NativeMethods.ZdUiSetFloatingFrameClass(this.m_pCurrentFloatingFrameClass);
+        NativeMethods.ZdUiSetFloatingFrameClass(this.m_pPreviousFloatingFrameClass);
     }
     protected virtual void Dispose(bool disposing) {
         // Restoring happens only through Dispose(); Dispose(false) does nothing.
