@@ -33,7 +33,7 @@ public class AdUiFloatingFrameClassRestore : IDisposable
 {
     private unsafe CRuntimeClass* m_pPreviousFloatingFrameClass;
     public unsafe AdUiFloatingFrameClassRestore() {
-        this.m_pPreviousFloatingFrameClass = NativeMethods.ZdUiSetFloatingFrameClass(NativeMethods.nt());
+        this.m_pPreviousFloatingFrameClass = NativeMethods.ZdUiSetFloatingFrameClass(NativeMethods.PaletteFrameClass());
     }
 
     private unsafe void RestorePreviousFrameClass() {

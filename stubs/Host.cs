@@ -99,7 +99,7 @@ namespace ZwSoft.ZwCAD.Runtime
             return Code(env != null);
         }
 
-        public static CRuntimeClass* nt()
+        public static CRuntimeClass* PaletteFrameClass()
         {
             return s_paletteFrameClass;
         }

@@ -75,7 +75,7 @@ public unsafe class ApiTests
         CRuntimeClass* before = NativeMethods.FloatingFrameClass;
         using (new AdUiFloatingFrameClassRestore())
         {
-            Assert.True(NativeMethods.FloatingFrameClass == NativeMethods.nt() && before != NativeMethods.nt());
+            Assert.True(NativeMethods.FloatingFrameClass == NativeMethods.PaletteFrameClass() && before != NativeMethods.PaletteFrameClass());
         }
         Assert.True(NativeMethods.FloatingFrameClass == before);
     }
